@@ -3,7 +3,7 @@ using GalaSoft.MvvmLight.Ioc;
 using CyviNia.GamerGift.Services;
 using CyviNia.GamerGift.Services.Zip;
 using CyviNia.GamerGift.Wpf.Updater.Services;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace CyviNia.GamerGift.Wpf.Updater.ViewModels
 {
