@@ -27,6 +27,7 @@ namespace CyviNia.GamerGift.Wpf.Updater.Services
             webClient.DownloadDataCompleted +=
                 (sender, args) =>
                 {
+                    webClient.Dispose();
                     downloadCompletedAction(args);
                 };
 

@@ -90,7 +90,7 @@ namespace CyviNia.GamerGift.Wpf.Updater.ViewModels
         {
             get
             {
-                _launchCommand = _launchCommand ?? new RelayCommand(() =>
+                _launchCommand = _launchCommand ?? new RelayCommand(async () =>
                                                                     {
                                                                         try
                                                                         {
@@ -108,8 +108,9 @@ namespace CyviNia.GamerGift.Wpf.Updater.ViewModels
                                                                                 _processService.Start(path);
                                                                             }
                                                                         }
-                                                                        catch (Exception)
+                                                                        catch (Exception exception)
                                                                         {
+                                                                            await _dialogService.ShowError(exception, Resources.Error, null, null);
                                                                         }
 
                                                                         Application.Current.Shutdown();
@@ -274,9 +275,15 @@ namespace CyviNia.GamerGift.Wpf.Updater.ViewModels
             _gameEngineBytesReceived = e.BytesReceived;
             _gameEngineTotalBytesToReceive = e.TotalBytesToReceive;
 
-            DownloadProgressPercentage =
-                (int)((_gamerGiftBytesReceived + _gameEngineBytesReceived) * 100.0d /
-                      (_gamerGiftTotalBytesToReceive + _gameEngineTotalBytesToReceive));
+            // A total of -1 means the server sent no length; the percentage then stays as it was.
+            if (_gamerGiftTotalBytesToReceive >= 0 && _gameEngineTotalBytesToReceive >= 0 &&
+                _gamerGiftTotalBytesToReceive + _gameEngineTotalBytesToReceive > 0)
+            {
+                DownloadProgressPercentage =
+                    (int)((_gamerGiftBytesReceived + _gameEngineBytesReceived) * 100.0d /
+                          (_gamerGiftTotalBytesToReceive + _gameEngineTotalBytesToReceive));
+            }
+
             ProgressMessage = $"下载更新中... {DownloadProgressPercentage}%";
         }
 
@@ -285,9 +292,15 @@ namespace CyviNia.GamerGift.Wpf.Updater.ViewModels
             _gamerGiftBytesReceived = e.BytesReceived;
             _gamerGiftTotalBytesToReceive = e.TotalBytesToReceive;
 
-            DownloadProgressPercentage =
-                (int)((_gamerGiftBytesReceived + _gameEngineBytesReceived) * 100.0d /
-                      (_gamerGiftTotalBytesToReceive + _gameEngineTotalBytesToReceive));
+            // A total of -1 means the server sent no length; the percentage then stays as it was.
+            if (_gamerGiftTotalBytesToReceive >= 0 && _gameEngineTotalBytesToReceive >= 0 &&
+                _gamerGiftTotalBytesToReceive + _gameEngineTotalBytesToReceive > 0)
+            {
+                DownloadProgressPercentage =
+                    (int)((_gamerGiftBytesReceived + _gameEngineBytesReceived) * 100.0d /
+                          (_gamerGiftTotalBytesToReceive + _gameEngineTotalBytesToReceive));
+            }
+
             ProgressMessage = $"下载更新中... {DownloadProgressPercentage}%";
         }
     }
