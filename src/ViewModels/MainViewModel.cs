@@ -190,7 +190,7 @@ namespace CyviNia.GamerGift.Wpf.Updater.ViewModels
 
                                               tcs.SetResult(e.Result);
                                           },
-                                          DownloadProgressChanged);
+                                          GameEngineDownloadProgressChanged);
 
                 return await tcs.Task;
             }
@@ -270,7 +270,7 @@ namespace CyviNia.GamerGift.Wpf.Updater.ViewModels
             Download();
         }
 
-        private void DownloadProgressChanged(DownloadProgressChangedEventArgs e)
+        private void GameEngineDownloadProgressChanged(DownloadProgressChangedEventArgs e)
         {
             _gameEngineBytesReceived = e.BytesReceived;
             _gameEngineTotalBytesToReceive = e.TotalBytesToReceive;
