@@ -96,16 +96,14 @@ namespace CyviNia.GamerGift.Wpf.Updater.ViewModels
                                                                         {
                                                                             if ("toolball" == _startUpBy)
                                                                             {
-                                                                                var path = Path.Combine(_gamerGiftPath,
-                                                                                                        "ToolBall.exe");
-                                                                                _processService.Start(path);
+                                                                                _processService.Start(Path.Combine(_gamerGiftPath,
+                                                                                                                   "ToolBall.exe"));
                                                                             }
 
                                                                             else
                                                                             {
-                                                                                var path = Path.Combine(_gamerGiftPath,
-                                                                                                        "GamerGift.exe");
-                                                                                _processService.Start(path);
+                                                                                _processService.Start(Path.Combine(_gamerGiftPath,
+                                                                                                                   "GamerGift.exe"));
                                                                             }
                                                                         }
                                                                         catch (Exception exception)
