@@ -272,24 +272,18 @@ namespace CyviNia.GamerGift.Wpf.Updater.ViewModels
         {
             _gameEngineBytesReceived = e.BytesReceived;
             _gameEngineTotalBytesToReceive = e.TotalBytesToReceive;
-
-            // A total of -1 means the server sent no length; the percentage then stays as it was.
-            if (_gamerGiftTotalBytesToReceive >= 0 && _gameEngineTotalBytesToReceive >= 0 &&
-                _gamerGiftTotalBytesToReceive + _gameEngineTotalBytesToReceive > 0)
-            {
-                DownloadProgressPercentage =
-                    (int)((_gamerGiftBytesReceived + _gameEngineBytesReceived) * 100.0d /
-                          (_gamerGiftTotalBytesToReceive + _gameEngineTotalBytesToReceive));
-            }
-
-            ProgressMessage = $"下载更新中... {DownloadProgressPercentage}%";
+            UpdateDownloadProgress();
         }
 
         private void GamerGiftDownloadProgressChanged(DownloadProgressChangedEventArgs e)
         {
             _gamerGiftBytesReceived = e.BytesReceived;
             _gamerGiftTotalBytesToReceive = e.TotalBytesToReceive;
+            UpdateDownloadProgress();
+        }
 
+        private void UpdateDownloadProgress()
+        {
             // A total of -1 means the server sent no length; the percentage then stays as it was.
             if (_gamerGiftTotalBytesToReceive >= 0 && _gameEngineTotalBytesToReceive >= 0 &&
                 _gamerGiftTotalBytesToReceive + _gameEngineTotalBytesToReceive > 0)
